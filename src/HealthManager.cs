@@ -1,0 +1,71 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The player's health. No damage while OnLockHealth or dead; a knock pushes the player unless
+/// BreakKnock; at no health the player dies and the Lose menu opens.
+/// </summary>
+public class HealthManager : MonoBehaviour {
+    Rigidbody2D rgb;
+    Animator anim;
+    Controller ctl;
+    GameObject LoseMenu;
+
+    public int MaxHealth = 1000;
+    public float TimeKnock = 0.2f;
+    [HideInInspector]
+    public int Health;
+    [HideInInspector]
+    public bool IsDead, IsKnock, BreakKnock, OnLockHealth;
+
+    void Start() {
+        rgb = GetComponent<Rigidbody2D>();
+        anim = GetComponent<Animator>();
+        ctl = GetComponent<Controller>();
+        LoseMenu = GameObject.Find("Information").transform.FindChild("Lose Menu").gameObject;
+        Health = MaxHealth;
+    }
+
+    /// <summary>
+    /// The fall-out zone: all the health.
+    /// </summary>
+    public void TakeDamage() {
+        TakeDamage(Health, 0, 0);
+    }
+
+    /// <summary>
+    /// Attack is the attacker's attack number. The hurt animation plays unless Hurt is false or it
+    /// would cut the player's own attack.
+    /// </summary>
+    public void TakeDamage(int Damage, float Knock, int Attack, bool Hurt = true) {
+        if (IsDead || OnLockHealth)
+            return;
+        Health -= Damage;
+        if (Health <= 0) {
+            Health = 0;
+            IsDead = true;
+            rgb.velocity = Vector2.zero;
+            anim.Play("Dead");
+            LoseMenu.SetActive(true);
+            return;
+        }
+        if (Hurt && ctl.CurrentAttack == 0)
+            anim.Play("Hurt");
+        if (!BreakKnock && Knock != 0)
+            StartCoroutine(Knocked(Knock));
+    }
+
+    IEnumerator Knocked(float Knock) {
+        IsKnock = true;
+        rgb.velocity = new Vector2(Knock, rgb.velocity.y);
+        yield return new WaitForSeconds(TimeKnock);
+        rgb.velocity = new Vector2(0, rgb.velocity.y);
+        IsKnock = false;
+    }
+
+    public void Revival() {
+        Health = MaxHealth;
+        IsDead = false;
+        anim.Play("Idle");
+    }
+}

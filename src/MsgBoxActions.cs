@@ -1,0 +1,1 @@
+public enum MsgBoxActions { None, Ok, Yes, No }

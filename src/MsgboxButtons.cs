@@ -1,0 +1,1 @@
+public enum MsgboxButtons { OK, YesNo }

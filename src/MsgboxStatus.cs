@@ -1,0 +1,1 @@
+public enum MsgboxStatus { Information, Error }
