@@ -27,21 +27,14 @@ public class HealthManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The fall-out zone: all the health.
+    /// With no damage given, as from the fall-out zone, it takes all the health. Attack is the
+    /// attacker's attack number. The hurt animation plays unless Hurt is false or it would cut the
+    /// player's own attack.
     /// </summary>
-    public void TakeDamage() {
-        TakeDamage(Health, 0, 0);
-    }
-
-    /// <summary>
-    /// Attack is the attacker's attack number. The hurt animation plays unless Hurt is false or it
-    /// would cut the player's own attack.
-    /// </summary>
-    public void TakeDamage(int Damage, float Knock, int Attack, bool Hurt = true) {
+    public void TakeDamage(int Damage = int.MaxValue, float Knock = 0, int Attack = 0, bool Hurt = true) {
         if (IsDead || OnLockHealth)
             return;
-        Health -= Damage;
-        if (Health <= 0) {
+        if (Damage >= Health) {
             Health = 0;
             IsDead = true;
             rgb.velocity = Vector2.zero;
@@ -49,6 +42,7 @@ public class HealthManager : MonoBehaviour {
             LoseMenu.SetActive(true);
             return;
         }
+        Health -= Damage;
         if (Hurt && ctl.CurrentAttack == 0)
             anim.Play("Hurt");
         if (!BreakKnock && Knock != 0)

@@ -50,6 +50,16 @@ namespace UnityEngine
             foreach (var go in roots.ToList()) Refresh(go);
         }
 
+        /// <summary>An object by its path from a root, inactive ones too, for the host.</summary>
+        public static GameObject Locate(string path)
+        {
+            var parts = path.Split(new[] { '/' }, 2);
+            var root = roots.FirstOrDefault(r => r.name == parts[0]);
+            if (root == null || parts.Length == 1) return root;
+            var t = root.transform.Find(parts[1]);
+            return t != null ? t.gameObject : null;
+        }
+
         public static void Run(float seconds)
         {
             for (float t = 0; t < seconds - 1e-4f; t += Step) Frame();
