@@ -296,10 +296,10 @@ public static class Scenes
         var zone = Obj(name + " Zone", null);
         var e = Add<global::Enemy>(enemy, en =>
         {
-            en.Trai = Box("Trai", zone, 2, 2, 1, 1).transform;
-            en.Phai = Box("Phai", zone, 16, 2, 1, 1).transform;
-            en.Tren = Box("Tren", zone, 9, 7, 1, 1).transform;
-            en.Duoi = Box("Duoi", zone, 9, -1.5f, 1, 1).transform;
+            en.Trai = Box("Trai", zone, 2, 2, 1, 1, true).transform;
+            en.Phai = Box("Phai", zone, 16, 2, 1, 1, true).transform;
+            en.Tren = Box("Tren", zone, 9, 7, 1, 1, true).transform;
+            en.Duoi = Box("Duoi", zone, 9, -1.5f, 1, 1, true).transform;
             en.DistancePlayerX = 1.2f;
             en.DistancePlayerY = 0.5f;
             en.IsAttackDefault = true;
@@ -309,7 +309,7 @@ public static class Scenes
         if (orb)
             Add<ThemNgoc>(enemy, t => t.Dragonball = Prefab("Dragonball", Obj("Dragonball", null)));
         else
-            foreach (var px in new[] { 3f, 15f }) Box("LR Point", zone, px, 1, 0.5f, 2).layer = 9;
+            foreach (var px in new[] { 3f, 15f }) Box("LR Point", zone, px, 1, 0.5f, 2, true).layer = 9;
     }
 
     static void Dragon()
@@ -322,7 +322,7 @@ public static class Scenes
         Add<AudioSource>(dragon);
         Add<EnemyHealth>(dragon, h => h.MaxHealth = 500);
         var body = Obj("Body", dragon);
-        Add<BoxCollider2D>(body, b => { b.size = new Vector2(12, 6); b.isTrigger = true; });
+        Add<BoxCollider2D>(body, b => { b.size = new Vector2(16, 6); b.isTrigger = true; });
         Add<BoxCollider2D>(body, b => { b.size = new Vector2(2, 1.5f); b.isTrigger = true; });
         Add<Triggers>(body);
         Add<Dragon>(dragon, d =>
@@ -376,6 +376,6 @@ public static class Scenes
         var shot = Prefab("Effects/Enemy Shot", Box("Enemy Shot", null, 0, 0, 0.4f, 0.4f, true));
         Add<Rigidbody2D>(shot);
         Obj("Target", shot, 1, 0);
-        Add<Bullet4>(shot, b => { b.Speed = 8; b.IndexSound = 18; });
+        Add<Bullet4>(shot, b => { b.Speed = 8; b.TimeDestroy = 0.6f; b.IndexSound = 18; });
     }
 }

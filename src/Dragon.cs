@@ -49,7 +49,7 @@ public class Dragon : MonoBehaviour {
             IsPlayer = true;
             StartCoroutine(Fly());
         } else {
-            hm.TakeDamage(Damage, transform.position.x * 2,1,false);
+            hm.TakeDamage(Damage, transform.localScale.x * 2,1,false);
         }
     }
 

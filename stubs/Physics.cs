@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics, plainly: a Rigidbody2D moves by its velocity unless its
-// constraints freeze that axis (no gravity, no collision response); boxes that begin to
+// constraints freeze that axis (no gravity; the one collision response is that a body's own solid
+// box falling onto the top of a solid box without a body stops there); boxes that begin to
 // overlap send OnTriggerEnter2D when one of them is a trigger; OverlapCircle; layers.
 using System;
 using System.Collections.Generic;
@@ -105,6 +106,7 @@ namespace UnityEngine
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 rb.transform.position = rb.transform.position + (Vector3)(v * dt);
+                if (v.y < 0) Land(rb);
             }
             var all = Colliders();
             var now = new HashSet<long>();
@@ -126,6 +128,17 @@ namespace UnityEngine
                 Send(pair[0], pair[1]);
                 Send(pair[1], pair[0]);
             }
+        }
+
+        static void Land(Rigidbody2D rb)
+        {
+            foreach (var own in rb.GetComponents<BoxCollider2D>().Where(c => c.enabled && !c.isTrigger))
+                foreach (var ground in Colliders().Where(c => !c.isTrigger && c.attachedRigidbody == null && Root(c.transform) != Root(rb.transform)))
+                {
+                    Bounds a = own.bounds, b = ground.bounds;
+                    if (a.max.x > b.min.x + 1e-3f && a.min.x < b.max.x - 1e-3f && a.min.y < b.max.y && a.max.y > b.max.y)
+                        rb.transform.position = rb.transform.position + new Vector3(0, b.max.y - a.min.y, 0);
+                }
         }
 
         /// <summary>The message goes to the collider's object and to the object of its rigidbody.</summary>
