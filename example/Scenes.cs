@@ -173,14 +173,16 @@ public static class Scenes
         var anim = Add<Animator>(player);
         Events(anim, "Attack1", 0.1f, "TakeDamage", 0, 0.3f, "EndAttacks", null);
         Events(anim, "Attack2", 0.1f, "TakeDamage", 0, 0.3f, "EndAttacks", null);
-        Events(anim, "Attack3", 0f, "InstanceEffects", null, 0f, "Actions", null, 0.2f, "TakeDamage", 1);
-        // The fighters whose attack 3 is InstanceEffects alone end it with the clip.
+        // Attack 3 of the fighters with an InstanceEffects branch is that effect alone, ended by
+        // the clip; every other special attack runs in Actions, which waits for the clip's stop
+        // frames (speed 0).
         var character = (Characters)Enum.Parse(typeof(Characters), Library.CurrentCharcter.Replace(" ", ""));
-        if (character <= Characters.Trunks) anim.AddEvent("Attack3", 0.5f, "EndAttacks");
-        foreach (var state in new[] { "Attack4", "Attack5" })
+        foreach (var state in new[] { "Attack3", "Attack4", "Attack5" })
         {
             Events(anim, state, 0f, "InstanceEffects", null, 0f, "Actions", null);
-            for (int i = 1; i <= 8; i++) anim.AddEvent(state, 0.3f * i, "SetSpeedAnimator", 0f);
+            if (state == "Attack3") anim.AddEvent(state, 0.2f, "TakeDamage", 1);
+            if (state == "Attack3" && character <= Characters.Trunks) anim.AddEvent(state, 0.5f, "EndAttacks");
+            else for (int i = 1; i <= 8; i++) anim.AddEvent(state, 0.3f * i, "SetSpeedAnimator", 0f);
         }
         Label("Text", Obj("Level", player, 0, 1.5f, typeof(RectTransform)));
         Obj("KI", player).SetActive(false);

@@ -85,11 +85,12 @@ public class Controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// The attack is over: the player is free again and the animator back to idle.
+    /// The attack is over: the player is free again and the animator back to idle at normal speed.
     /// </summary>
     public void EndAttacks() {
         CurrentAttack = 0;
         hm.BreakKnock = false;
+        anim.speed = 1;
         anim.Play("Idle");
     }
 }
