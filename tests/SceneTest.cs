@@ -28,6 +28,7 @@ public abstract class SceneTest : System.IDisposable
     static void Fresh()
     {
         PlayerPrefs.DeleteAll();
+        UnityEngine.Random.InitState(7);
         Advertisement.Ready = true;
         Advertisement.Result = ShowResult.Finished;
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
