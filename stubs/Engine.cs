@@ -35,7 +35,7 @@ namespace UnityEngine
         /// <summary>Clears the scene and the engine's state, ready for a new scene.</summary>
         public static void Reset()
         {
-            roots.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); Errors.Clear();
+            roots.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear(); Errors.Clear(); Debug.Messages.Clear();
             Physics2D.overlaps.Clear();
             loaded = false; fixedTime = 0; frame = 0;
             Time.Reset();
