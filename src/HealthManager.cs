@@ -2,13 +2,14 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The player's health. No damage while OnLockHealth or dead; a knock pushes the player unless
-/// BreakKnock; at no health the player dies and the Lose menu opens.
+/// The player's health. No damage while OnLockHealth or dead; a knock pushes the player and breaks
+/// the player's attack unless BreakKnock; at no health the player dies and the Lose menu opens.
 /// </summary>
 public class HealthManager : MonoBehaviour {
     Rigidbody2D rgb;
     Animator anim;
     Controller ctl;
+    Attacks attacks;
     GameObject LoseMenu;
 
     public int MaxHealth = 1000;
@@ -22,14 +23,15 @@ public class HealthManager : MonoBehaviour {
         rgb = GetComponent<Rigidbody2D>();
         anim = GetComponent<Animator>();
         ctl = GetComponent<Controller>();
+        attacks = GetComponent<Attacks>();
         LoseMenu = GameObject.Find("Information").transform.FindChild("Lose Menu").gameObject;
         Health = MaxHealth;
     }
 
     /// <summary>
     /// With no damage given, as from the fall-out zone, it takes all the health. Attack is the
-    /// attacker's attack number. The hurt animation plays unless Hurt is false or it would cut the
-    /// player's own attack.
+    /// attacker's attack number. The hurt animation plays unless Hurt is false or the player's
+    /// attack goes on.
     /// </summary>
     public void TakeDamage(int Damage = int.MaxValue, float Knock = 0, int Attack = 0, bool Hurt = true) {
         if (IsDead || OnLockHealth)
@@ -43,10 +45,16 @@ public class HealthManager : MonoBehaviour {
             return;
         }
         Health -= Damage;
+        if (!BreakKnock && Knock != 0) {
+            if (ctl.CurrentAttack != 0) {
+                attacks.StopActions();
+                attacks.ClearObjs();
+                ctl.EndAttacks();
+            }
+            StartCoroutine(Knocked(Knock));
+        }
         if (Hurt && ctl.CurrentAttack == 0)
             anim.Play("Hurt");
-        if (!BreakKnock && Knock != 0)
-            StartCoroutine(Knocked(Knock));
     }
 
     IEnumerator Knocked(float Knock) {

@@ -80,22 +80,34 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void Break_knock_keeps_the_player_in_place_and_the_health_lock_keeps_the_health()
+    public void A_knock_breaks_the_players_attack_unless_BreakKnock_and_the_health_lock_keeps_the_health()
     {
         Level();
         Hold("Enemy", -1.5f);
         Hold("Enemy Orb", 30);
         var ed = Find("Enemy").GetComponent<EnemyDamage>();
-        Player.BreakKnock = true;
+        var ctl = Find("Player").GetComponent<Controller>();
         ed.StartAttacks(1);
-        Wait(0.6f);
-        Assert.Equal(980, Player.Health);
-        Assert.Equal(0f, Find("Player").transform.position.x);
+        Wait(0.15f);
+        Press(KeyCode.J);
+        Assert.True(Until(() => Player.Health == 980, 0.3f));
+        Assert.Equal(0, ctl.CurrentAttack);
+        Wait(0.5f);
 
+        Place("Player", 0);
+        Press(KeyCode.J);
+        Player.BreakKnock = true;
+        ed.StartAttacks(2);
+        Wait(0.25f);
+        Assert.Equal(955, Player.Health);
+        Assert.Equal(0f, Find("Player").transform.position.x);
+        Assert.Equal(2, ctl.CurrentAttack);
+
+        Wait(0.5f);
         Player.OnLockHealth = true;
         ed.StartAttacks(2);
         Wait(0.6f);
-        Assert.Equal(980, Player.Health);
+        Assert.Equal(955, Player.Health);
     }
 
     [Fact]
