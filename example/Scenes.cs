@@ -257,7 +257,7 @@ public static class Scenes
 
         var fire = Box("Fire", null, 18, 3, 0.5f, 1, true);
         fire.tag = "Fire";
-        Add<Rigidbody2D>(fire);
+        Add<Rigidbody2D>(fire, r => r.gravityScale = 0);
         Obj("Check", fire, 0, 0.5f);
         Add<Fire>(fire, f => { f.MinSpeed = 2; f.MaxSpeed = 3; f.Damage = 30; f.Effect = "Chay"; });
         Add<CheckDead>(Box("Dead Zone", null, -15, 1, 2, 4, true));
@@ -316,7 +316,7 @@ public static class Scenes
 
     static void Dragon()
     {
-        var dragon = Box("Dragon", null, 38, 1.5f, 2, 1.5f);
+        var dragon = Box("Dragon", null, 38, 0.75f, 2, 1.5f);
         dragon.tag = "Enemy";
         Add<Rigidbody2D>(dragon, r => r.constraints = RigidbodyConstraints2D.FreezeRotation);
         Add<Animator>(dragon);
@@ -347,11 +347,11 @@ public static class Scenes
         numberAnim.AddEvent("Show", 0.6f, "EndEffect");
 
         var dan = Prefab("Effects/Dan", Box("Dan", null, 0, 0, 0.3f, 0.3f, true));
-        Add<Rigidbody2D>(dan);
+        Add<Rigidbody2D>(dan, r => r.gravityScale = 0);
         Obj("Target", dan, 1, 0);
         Add<Bullet>(dan);
         var ball = Prefab("Effects/Tron xanh to", Box("Tron xanh to", null, 0, 0, 0.8f, 0.8f, true));
-        Add<Rigidbody2D>(ball);
+        Add<Rigidbody2D>(ball, r => r.gravityScale = 0);
         Obj("Target", ball, 1, 0);
         Add<Bullet>(ball, b => { b.UntilFx = true; b.EffectExplosion = "Vu no xanh"; b.Speed = 10; b.IsShake = true; });
         Add<UntilEffect>(Prefab("Effects/Vu no xanh", Box("Vu no xanh", null, 0, 0, 8, 4, true)), u => { u.IndexSound = 5; u.IndexDamage = 4; });
@@ -376,7 +376,7 @@ public static class Scenes
         Add<Animator>(blast, a => { a.entryState = "Play"; a.AddEvent("Play", 0.2f, "UsedTrigger"); });
 
         var shot = Prefab("Effects/Enemy Shot", Box("Enemy Shot", null, 0, 0, 0.4f, 0.4f, true));
-        Add<Rigidbody2D>(shot);
+        Add<Rigidbody2D>(shot, r => r.gravityScale = 0);
         Obj("Target", shot, 1, 0);
         Add<Bullet4>(shot, b => { b.Speed = 8; b.TimeDestroy = 0.6f; b.IndexSound = 18; });
     }

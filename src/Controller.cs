@@ -13,7 +13,6 @@ public class Controller : MonoBehaviour {
     LayerMask GroundMask;
 
     public float Speed = 5f;
-    public float Gravity = 30f;
     [HideInInspector]
     public int CurrentAttack;
     [HideInInspector]
@@ -33,14 +32,10 @@ public class Controller : MonoBehaviour {
 
     void Update() {
         IsRealGround = Physics2D.OverlapCircle(new Vector2(transform.position.x, box.bounds.min.y), 0.1f, GroundMask);
-        // A jump ends when the feet touch the ground; until then the player falls.
-        if (IsJump) {
-            if (IsRealGround && rgb.velocity.y <= 0) {
-                IsJump = false;
-                rgb.velocity = Vector2.zero;
-                anim.Play("Idle");
-            } else
-                rgb.velocity = new Vector2(rgb.velocity.x, rgb.velocity.y - Gravity * Time.deltaTime);
+        // A jump ends when the feet touch the ground.
+        if (IsJump && IsRealGround && rgb.velocity.y <= 0) {
+            IsJump = false;
+            anim.Play("Idle");
         }
         if (hm.IsDead || hm.IsKnock || CurrentAttack != 0)
             return;

@@ -1,6 +1,6 @@
-// Stand-in for Unity's 2D physics, plainly: a Rigidbody2D moves by its velocity unless its
-// constraints freeze that axis (no gravity; the one collision response is that a body's own solid
-// box falling onto the top of a solid box without a body stops there); boxes that begin to
+// Stand-in for Unity's 2D physics, plainly: a Rigidbody2D falls by its gravity scale and moves by
+// its velocity unless its constraints freeze that axis; the one collision response is that a
+// body's own solid box falling onto the top of a solid box without a body stops there; boxes that begin to
 // overlap send OnTriggerEnter2D when one of them is a trigger; OverlapCircle; layers.
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public RigidbodyConstraints2D constraints;
+        public float gravityScale = 1;
     }
 
     public class Collider2D : Behaviour
@@ -102,6 +103,7 @@ namespace UnityEngine
         {
             foreach (var rb in Engine.SceneObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<Rigidbody2D>()).ToList())
             {
+                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) == 0) rb.velocity.y -= 9.81f * rb.gravityScale * dt;
                 var v = rb.velocity;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
@@ -137,7 +139,10 @@ namespace UnityEngine
                 {
                     Bounds a = own.bounds, b = ground.bounds;
                     if (a.max.x > b.min.x + 1e-3f && a.min.x < b.max.x - 1e-3f && a.min.y < b.max.y && a.max.y > b.max.y)
+                    {
                         rb.transform.position = rb.transform.position + new Vector3(0, b.max.y - a.min.y, 0);
+                        rb.velocity.y = 0;
+                    }
                 }
         }
 

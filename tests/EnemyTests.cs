@@ -154,11 +154,11 @@ public class EnemyTests : SceneTest
         var dragon = Find("Dragon").transform;
         var rgb = dragon.GetComponent<Rigidbody2D>();
         Wait(2f);
-        Assert.Equal(1.5f, dragon.position.y);
+        Assert.Equal(0.75f, dragon.position.y, 2);
 
         Place("Player", 33.5f);
         Wait(1.4f);
-        Assert.Equal(1.5f, dragon.position.y);
+        Assert.Equal(0.75f, dragon.position.y, 2);
         Assert.True(Until(() => dragon.position.y > 3, 1));
         Assert.True(Until(() => rgb.constraints == RigidbodyConstraints2D.FreezeAll, 1));
         Assert.True(Until(() => Camera.main.GetComponent<MainCamera>().IsShake, 2));
