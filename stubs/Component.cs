@@ -43,7 +43,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Pending(this, methodName, Time.time + time)); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(p => p.owner == this); }
     }
 
     public class Transform : Component

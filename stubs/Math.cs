@@ -140,7 +140,6 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         /// <summary>Both ends are included.</summary>
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
         public static Vector3 insideUnitSphere
         {
             get

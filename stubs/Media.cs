@@ -88,8 +88,6 @@ namespace UnityEngine
         [System.NonSerialized] int plays;
         [System.NonSerialized] Dictionary<string, float> parameters = new Dictionary<string, float>();
 
-        public string state { get { return current; } }
-
         public void AddEvent(string stateName, float seconds, string method, object argument = null)
         {
             if (!states.TryGetValue(stateName, out var list)) states[stateName] = list = new List<Event>();
@@ -114,8 +112,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? v : 0; }
-        public int GetInteger(string name) { return (int)GetFloat(name); }
 
         internal void Advance(float deltaTime)
         {

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         public static bool operator ==(Object a, Object b)
         {
             bool aNull = ReferenceEquals(a, null) || a.destroyed;
@@ -35,12 +33,6 @@ namespace UnityEngine
         public override int GetHashCode() { return id; }
 
         public override string ToString() { return name; }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            var go = original as GameObject;
-            return (T)(Object)Engine.Clone(go, go.transform.position, go.transform.rotation);
-        }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {

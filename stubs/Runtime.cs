@@ -66,7 +66,6 @@ namespace UnityEngine
             Messages.Add(line);
         }
 
-        public static void Log(object message) { Write("[log] " + message); }
         public static void LogError(object message) { Write("[error] " + message); }
         public static void LogException(Exception e) { Engine.Errors.Add(e); Write("[exception] " + e); }
     }
@@ -101,9 +100,7 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
     public static class Resources
