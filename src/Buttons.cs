@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The main menu's buttons. They stay unusable while a page, the _Gb panel or a message box is up.
+/// The main menu's buttons. They stay unusable while a page or the _Gb panel is up.
 /// </summary>
 public class Buttons : MonoBehaviour {
     Ads ads;
@@ -55,8 +55,14 @@ public class Buttons : MonoBehaviour {
         ads.ShowRewardedAd();
     }
 
+    /// <summary>
+    /// Only the menu's own buttons; the _Gb panel's stay usable.
+    /// </summary>
     void SetActiveButtons(bool set) {
-        foreach (Button bt in GetComponentsInChildren<Button>(true))
-            bt.interactable = set;
+        for (int i = 0; i < transform.childCount; ++i) {
+            Button bt = transform.GetChild(i).GetComponent<Button>();
+            if (bt)
+                bt.interactable = set;
+        }
     }
 }

@@ -255,6 +255,7 @@ public class MenuTests : SceneTest
         Send("UI/Buttons", "OnGb");
         Assert.True(Find("UI/Buttons/_Gb").activeSelf);
         Assert.False(Usable("UI/Buttons/Play"));
+        Assert.True(Usable("UI/Buttons/_Gb/Close"));
         Send("UI/Buttons/_Gb", "Text22");
         Assert.Equal(-29.4f, Find("UI/Buttons/_Gb/Text2").transform.localPosition.x, 3);
         Find("UI/Buttons/_Gb").GetComponent<Animator>().Play("Close");
