@@ -76,6 +76,7 @@ public static class Program
                 var control = Engine.Locate(c[1]) ?? throw new Exception("no object " + c[1]);
                 if (control.GetComponent<Slider>() != null) control.GetComponent<Slider>().value = Seconds(c[2]);
                 else control.GetComponent<Toggle>().isOn = bool.Parse(c[2]);
+                if (Scenes.OnChanged.TryGetValue(control, out var handler)) control.transform.parent.SendMessage(handler);
                 break;
             case "wait": Engine.Run(Seconds(c[1])); break;
             case "ad":

@@ -2,6 +2,7 @@
 // they read, and the prefabs they load from Resources. Clips are stood in for by the events the
 // host attaches to the animators' states.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,10 +12,14 @@ public static class Scenes
 {
     public const string MainScene = "Main Scene", LevelScene = "Level 1";
 
+    /// <summary>The handler that a control's change event calls on its page, as the scene wires it.</summary>
+    public static readonly Dictionary<GameObject, string> OnChanged = new Dictionary<GameObject, string>();
+
     /// <summary>A new scene: the engine, the registered prefabs and the level's shared state start anew.</summary>
     public static void Reset()
     {
         Engine.Reset();
+        OnChanged.Clear();
         Resources.Clear();
         Library.Dragonball.Clear();
         Library.IsPause = false;
@@ -110,7 +115,12 @@ public static class Scenes
         var scroll = Obj("ScrollRect", store, 0, 0, typeof(RectTransform));
         Add<ScrollRect>(scroll);
         var content = Obj("Content", scroll, 0, 0, typeof(RectTransform));
-        foreach (var item in new[] { new[] { "Ssj Goku", "$0" }, new[] { "Trunks", "$2000" }, new[] { "Gohan", "$5000" }, new[] { "Ssj Vegeta", "Soon" } })
+        // A row for every fighter, and one that is not sold yet.
+        foreach (var item in new[] {
+            new[] { "Base Goku", "$1000" }, new[] { "Ssj Goku", "$0" }, new[] { "Ssjg Goku", "$6000" }, new[] { "Ssjb Goku", "$8000" },
+            new[] { "Trunks", "$2000" }, new[] { "Ssj Trunks", "$3000" }, new[] { "Gohan", "$5000" }, new[] { "Ssj Gohan", "$6000" },
+            new[] { "Bardock", "$1000" }, new[] { "Ssj Bardock", "$3000" }, new[] { "Ssj Vegeta", "$4000" }, new[] { "Ssjb Vegeta", "$8000" },
+            new[] { "Ssj Gogeta", "$9000" }, new[] { "Ssj4 Gogeta", "$10000" }, new[] { "Next Fighter", "Soon" } })
         {
             var row = Obj(item[0], content, 0, 0, typeof(RectTransform));
             var buy = UIButton("BuyorSelected", row);
@@ -121,10 +131,10 @@ public static class Scenes
 
         var settings = Obj("Settings", ui, 0, 0, typeof(RectTransform));
         Page(settings, "SetbtonOpen", "ClosePage");
-        Add<Slider>(Obj("SliderMS", settings, 0, 0, typeof(RectTransform)));
-        Add<Slider>(Obj("SliderSFX", settings, 0, 0, typeof(RectTransform)));
-        Add<Toggle>(Obj("ShowLevel", settings, 0, 0, typeof(RectTransform)));
-        Add<Toggle>(Obj("ShowDamage", settings, 0, 0, typeof(RectTransform)));
+        OnChanged[Add<Slider>(Obj("SliderMS", settings, 0, 0, typeof(RectTransform))).gameObject] = "OnChangedMusic";
+        OnChanged[Add<Slider>(Obj("SliderSFX", settings, 0, 0, typeof(RectTransform))).gameObject] = "OnChangedSoundFx";
+        OnChanged[Add<Toggle>(Obj("ShowLevel", settings, 0, 0, typeof(RectTransform))).gameObject] = "OnChangedShowLevel";
+        OnChanged[Add<Toggle>(Obj("ShowDamage", settings, 0, 0, typeof(RectTransform))).gameObject] = "OnChangedShowDamage";
         UIButton("Close", settings);
         Add<global::Settings>(settings);
 

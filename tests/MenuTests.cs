@@ -21,7 +21,7 @@ public class MenuTests : SceneTest
         Send("UI/Store", "BuyorSelected", "Gohan");
         Assert.Equal("You don't have enough coins to buy.", Box);
         Answer("Ok");
-        Send("UI/Store", "BuyorSelected", "Ssj Vegeta");
+        Send("UI/Store", "BuyorSelected", "Next Fighter");
         Assert.Equal("This character is not currently sold in this version.", Box);
         Answer("Ok");
         Send("UI/Store", "BuyorSelected", "Trunks");
