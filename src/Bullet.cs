@@ -23,6 +23,7 @@ public class Bullet : MonoBehaviour {
     public bool GroundExplosion = true;
     public bool SingleEnemy = true;
     public string EffectExplosion = "Trung don 1";
+    bool IsHit;
 
     void Start() {
         if (IsShake)
@@ -48,7 +49,7 @@ public class Bullet : MonoBehaviour {
         bool isG = other.CompareTag("Ground");
         bool isE = other.CompareTag("Enemy");
         // Enemies always trigger; ground only when GroundExplosion is set.
-        if (isG && GroundExplosion || isE) {
+        if (!IsHit && (isG && GroundExplosion || isE)) {
             sm.PlaySound(IndexSound, 3);
             if (IsShake)
                 mc.ShakeCamera(Shake, TimeShake, true);
@@ -63,6 +64,8 @@ public class Bullet : MonoBehaviour {
             }
             // When SingleEnemy is off the bullet passes through and keeps hitting until its timer
             // ends.
+            // Destroy waits for the end of the frame, so IsHit stops a second hit before it.
+            IsHit = SingleEnemy;
             if (SingleEnemy)
                 OnDestroy();
         }

@@ -84,6 +84,7 @@ public class Dragon : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D collision) {
         if (collision.CompareTag("Ground") && isChase) {
+            isChase = false;
             anim.Play("Idle");
             // IsFly stays true, so Update keeps pushing the dragon down at SpeedChase until Fly
             // sets a new Speed.

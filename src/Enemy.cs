@@ -127,9 +127,9 @@ public class Enemy : MonoBehaviour {
 
         if (Library.IsPause) {
             if (!IsPause) {
-                // Speed is set to 1 on entering pause, so pausing freezes movement but not
+                // Speed is set to 0 on entering pause, so pausing freezes movement and
                 // animation.
-                anim.speed = 1;
+                anim.speed = 0;
                 rgb.velocity = Vector2.zero;
                 IsPause = true;
             }

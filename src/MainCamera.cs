@@ -192,12 +192,11 @@ public class MainCamera : MonoBehaviour {
     /// fade and keeps its own strength.
     /// </summary>
     IEnumerator ShakeAnimation() {
-        float DefShake = Shake;
         float Value = Shake / 30;
+        IsStartShake = false;
         for (int i = 29; i >= 0; i--) {
-            // The new shake set Shake itself, so restoring DefShake here replaces it with the old
-            // strength before StopShake ends it.
-            if (IsStartShake) { Shake = DefShake; break; }
+            // The new shake set Shake itself and runs on with a timer of its own.
+            if (IsStartShake) { ShakeRuning = false; yield break; }
             yield return new WaitForSeconds(0.01f);
             Shake = Value * i;
         }

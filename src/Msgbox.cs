@@ -125,17 +125,20 @@ public class Msgbox : MonoBehaviour
             switch (msgBoxAction)
             {
                 case MsgBoxActions.Ok:                    
-                    if (CallBackOk != null)
-                        CallBackOk();
+                    Action ok = CallBackOk;
                     CallBackOk = null;
+                    if (ok != null)
+                        ok();
                     break;
                 case MsgBoxActions.Yes:
-                    CallBackYesNo(true);
+                    Action<bool> yes = CallBackYesNo;
                     CallBackYesNo = null;
+                    yes(true);
                     break;
                 case MsgBoxActions.No:
-                    CallBackYesNo(false);
+                    Action<bool> no = CallBackYesNo;
                     CallBackYesNo = null;
+                    no(false);
                     break;
             }
             // The action is reset so that a close without a button press runs no callback.

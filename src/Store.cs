@@ -109,6 +109,9 @@ public class Store : MonoBehaviour
         scrollrect.normalizedPosition = new Vector2(0, 1);
         CountIndexPoints = 1;
         CountWaitTime = 0;
+        // A first stop never reached leaves OnOpen's halving to undo here.
+        if (FisrtReview)
+            WaitReview *= 2;
         IsNextReview = FisrtReview = true;
     }
     /// <summary>
@@ -296,8 +299,8 @@ public class Store : MonoBehaviour
     }
     public void OnOpen()
     {
-        // Halved on every open; CallbackUpgrade does not touch it, and Update doubles it back
-        // after the first stop.
+        // Halved on every open; Update doubles it back after the first stop, or ResetAutoReview
+        // on close.
         WaitReview /= 2;
 
         IsCancelAutoReview = false;        

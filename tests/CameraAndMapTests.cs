@@ -30,6 +30,8 @@ public class CameraAndMapTests : SceneTest
         var mc = Camera.main.GetComponent<MainCamera>();
         Assert.True(mc.IsShake);
         Assert.True(Until(() => Mathf.Abs(CameraAt.y - 3) > 0.001f, 0.3f));
+        Wait(0.4f);
+        Assert.True(mc.IsShake);
         Assert.True(Until(() => !mc.IsShake, 0.5f));
         Wait(0.5f);
         Assert.Equal(3f, CameraAt.y, 1);

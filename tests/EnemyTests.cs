@@ -34,7 +34,10 @@ public class EnemyTests : SceneTest
         float x = X("Enemy");
         Wait(1f);
         Assert.Equal(x, X("Enemy"));
+        Assert.Equal(0f, Find("Enemy").GetComponent<Animator>().speed);
         Library.IsPause = false;
+        Wait(0.1f);
+        Assert.Equal(1f, Find("Enemy").GetComponent<Animator>().speed);
 
         Enemy().TakeDamage(1000, 0, 100);
         Assert.True(Enemy().IsDead);

@@ -147,6 +147,12 @@ public class MenuTests : SceneTest
         Msgbox.Instance.Show("Sure?", MsgboxButtons.YesNo, yes => answer = yes);
         Answer("Yes");
         Assert.True(answer);
+        Msgbox.Instance.Show("Sure?", MsgboxButtons.YesNo,
+            yes => Msgbox.Instance.Show("Really?", MsgboxButtons.YesNo, again => answer = again));
+        Answer("Yes");
+        Assert.Equal("Really?", Box);
+        Answer("No");
+        Assert.False(answer);
 
         answer = null;
         Msgbox.Instance.Show("Sure?", MsgboxButtons.YesNo, yes => answer = yes);
