@@ -62,10 +62,10 @@ public class Bullet : MonoBehaviour {
                 DamageManager _dm = GameObject.FindWithTag("Player").GetComponent<DamageManager>();
                 _dm.HandledDamage(false, other.gameObject);
             }
-            // When SingleEnemy is off the bullet passes through and keeps hitting until its timer
-            // ends.
             // Destroy waits for the end of the frame, so IsHit stops a second hit before it.
             IsHit = SingleEnemy;
+            // When SingleEnemy is off the bullet passes through and keeps hitting until its timer
+            // ends.
             if (SingleEnemy)
                 OnDestroy();
         }
