@@ -16,7 +16,7 @@ public class MainCamera : MonoBehaviour {
     private float horzExtent, leftBound;
     public float SmoothTimeX, SmoothTimeY;
     private float DefSmoothTimeX, DefSmoothTimeY,
-                 Right, Left, Top, Bottom;
+                 MinX, MaxX, Top, Bottom;
 
     private float FixPositonY;
 
@@ -51,11 +51,11 @@ public class MainCamera : MonoBehaviour {
         Transform Top_ = LimitMap.transform.FindChild("Top"); //transform
         Transform Bottom_ = LimitMap.transform.FindChild("Bottom"); //transform
 
-        // Named Right but this is the lowest camera x, measured from the left wall plus half a
-        // view and half the wall width; Left is the matching highest x.
-        Right = Left_.transform.position.x + horzExtent //giới hạn tọa độ x từ tường trái sang là tọa độ cơ bản + tọa độ x camera + boxcolider2d x chia đôi
+        // The lowest camera x, measured from the left wall plus half a view and half the wall
+        // width; MaxX is the matching highest x.
+        MinX = Left_.transform.position.x + horzExtent //giới hạn tọa độ x từ tường trái sang là tọa độ cơ bản + tọa độ x camera + boxcolider2d x chia đôi
             + (Left_.GetComponent<BoxCollider2D>().size.x / 2);
-        Left = Right_.transform.position.x - horzExtent //giới hạn tọa độ x từ tường phải là tọa độ cơ bản - tọa độ x camera - boxcolider2d x chia đôi
+        MaxX = Right_.transform.position.x - horzExtent //giới hạn tọa độ x từ tường phải là tọa độ cơ bản - tọa độ x camera - boxcolider2d x chia đôi
             - (Right_.GetComponent<BoxCollider2D>().size.x / 2);
         Top = Top_.transform.position.y - vertExtent - (Top_.GetComponent<BoxCollider2D>().size.y / 2);
         Bottom = Bottom_.transform.position.y + vertExtent + (Bottom_.GetComponent<BoxCollider2D>().size.y / 2);
@@ -91,7 +91,7 @@ public class MainCamera : MonoBehaviour {
             // not on the shaken position.
             CameraPosition = new Vector3(transform.position.x,
                 player.transform.position.y + FixPositonY); //vị trí hiện tại camera
-            CameraPosition = new Vector3(Mathf.Clamp(CameraPosition.x, Right, Left),
+            CameraPosition = new Vector3(Mathf.Clamp(CameraPosition.x, MinX, MaxX),
        Mathf.Clamp(CameraPosition.y, Bottom, Top), -10f);
         }
         else CameraPosition = transform.position;
@@ -118,7 +118,7 @@ public class MainCamera : MonoBehaviour {
         }
         else if (!IsLockCamera) {
             Vector3 pos = transform.position;
-            transform.position = new Vector3(Mathf.Clamp(pos.x, Right, Left), Mathf.Clamp(pos.y, Bottom, Top), -10f);
+            transform.position = new Vector3(Mathf.Clamp(pos.x, MinX, MaxX), Mathf.Clamp(pos.y, Bottom, Top), -10f);
         }
     }
 
