@@ -102,7 +102,6 @@ public class Attacks : MonoBehaviour
         // only. A prefab saved mirrored would otherwise be flipped a second time.
         Clone.transform.localScale = new Vector3(Mathf.Abs(Clone.transform.localScale.x), Clone.transform.localScale.y, Clone.transform.localScale.z);
         Clone.transform.localPosition = point;
-        Clone.transform.localScale = new Vector3(Mathf.Abs(Clone.transform.localScale.x), Clone.transform.localScale.y, Clone.transform.localScale.z);
         // A zero vector (the default) means "keep the prefab's rotation", so an exact 0,0,0
         // rotation cannot be requested through this parameter.
         if(New_rotation != Vector3.zero)
@@ -732,13 +731,11 @@ public class Attacks : MonoBehaviour
                     mc.SetSizeCamera(3f);
                     GameObject TensionClone = Instances(Vector2.zero, "Tension Line");
                     TensionClone.GetComponent<Canvas>().worldCamera = mc.GetComponent<Camera>();
-                    // This uses a different effect name from the blue fighters. The variable name
-                    // is shared with the blue branches.
-                    GameObject XanhxoayClone = Instances(new Vector2(-0.586f, -0.2f), "Tron vang");
+                    GameObject TronvangClone = Instances(new Vector2(-0.586f, -0.2f), "Tron vang");
                     Time.timeScale = 0.5f;
                     while (true)
                     {
-                        if (XanhxoayClone == null)
+                        if (TronvangClone == null)
                         {
                             break;
                         }
@@ -765,11 +762,11 @@ public class Attacks : MonoBehaviour
                     anim.speed = 1;
                     // The gold beam and its muzzle flash replace the blue "Xanh kill 2" and "Tia
                     // sang xanh to" pair.
-                    GameObject xanhkillClone = Instances(new Vector2(18.7f, -0.07f), "Vang skill to");
+                    GameObject VangskilltoClone = Instances(new Vector2(18.7f, -0.07f), "Vang skill to");
                     Instances(new Vector2(1.03f, -0.19f), "Tia sang vang to");
                     while (true)
                     {
-                        if (xanhkillClone == null)
+                        if (VangskilltoClone == null)
                         {
                             break;
                         }
