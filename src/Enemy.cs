@@ -385,12 +385,11 @@ public class Enemy : MonoBehaviour {
 
     GameObject CheckDragonBall() {
         List<GameObject> myPoints = new List<GameObject>();
-        foreach (GameObject i in Library.Dragonball) {
-            if (i != null) {
-                Transform point = i.transform;
-                bool a = point.position.x > Trai.position.x + FixPointX && point.position.x < Phai.position.x - FixPointX && point.position.y > Duoi.position.y + FixPointY && point.position.y < Tren.position.y - FixPointY;
-                if (a) {
-                    myPoints.Add(i);
+        foreach (GameObject orb in Library.Dragonball) {
+            if (orb != null) {
+                Transform point = orb.transform;
+                if (point.position.x > Trai.position.x + FixPointX && point.position.x < Phai.position.x - FixPointX && point.position.y > Duoi.position.y + FixPointY && point.position.y < Tren.position.y - FixPointY) {
+                    myPoints.Add(orb);
                 }
             }
         }

@@ -46,7 +46,7 @@ public class Store : MonoBehaviour
         anim = GetComponent<Animator>();
         buttons = transform.parent.FindChild("Buttons").GetComponent<Buttons>();
         //UI
-        Coins = transform.FindChild("Coins").FindChild("Text").GetComponent<Text>();;
+        Coins = transform.FindChild("Coins").FindChild("Text").GetComponent<Text>();
         //Objects
         Content = transform.FindChild("ScrollRect").FindChild("Content");
         

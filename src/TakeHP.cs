@@ -15,9 +15,9 @@ public class TakeHP : MonoBehaviour {
     /// </summary>
     public void ShowEffect(int Value, int Percent) {
         if (transform.childCount >= 3) return; //chống spam
-        string isP = string.Empty;
+        string critical = string.Empty;
         // 150 percent marks a critical hit.
-        if (Percent == 150 ) isP = "  Critical\n";
+        if (Percent == 150 ) critical = "  Critical\n";
         if (Percent > 100) {
             int minus = Percent - 100;
             // Scale above 100 percent is reduced to a third of the excess, e.g. 150 becomes 116,
@@ -27,10 +27,10 @@ public class TakeHP : MonoBehaviour {
         GameObject Instan = Instantiate(Effect, Vector3.zero, Effect.transform.rotation) as GameObject;
         Instan.transform.SetParent(transform);
         Instan.transform.localPosition = Vector3.zero;
-        float p = (float)Percent / 100f;
+        float p = Percent / 100f;
         Instan.transform.localScale = new Vector2(p, p);
         text = Instan.transform.FindChild("Text").GetComponent<Text>();
         // Two random digits are appended to the value, e.g. 12 shows as -1237.
-        text.text = isP + "-" + Value.ToString() + string.Format("{0:00}", Random.Range(0,99));
+        text.text = critical + "-" + Value.ToString() + string.Format("{0:00}", Random.Range(0,99));
     }
 }
